@@ -185,18 +185,6 @@ namespace VALRELIO.Services.TrustManagement.Services.WcfPlatformService
         public PlatformContractClient() {
         }
         
-        public PlatformContractClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-        
-        public PlatformContractClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-        
-        public PlatformContractClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-        
         public PlatformContractClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }
