@@ -10,9 +10,14 @@ namespace TrustManagement.Tests
     /// <summary>
     /// The jobs that need no other platform, against the local store.
     /// </summary>
-    public class StoreJobTests
+    public sealed class StoreJobTests : IDisposable
     {
         public StoreJobTests()
+        {
+            TestStore.Reset();
+        }
+
+        public void Dispose()
         {
             TestStore.Reset();
         }

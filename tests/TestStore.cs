@@ -6,7 +6,7 @@ using VALRELIO.Services.TrustManagement.Entities;
 using VALRELIO.Services.TrustManagement.Services;
 using Xunit;
 
-// The tests share one database and PlatformFactory's cache.
+// The tests share one database and PlatformFactory's cache, and leave the store empty.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace TrustManagement.Tests
