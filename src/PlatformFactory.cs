@@ -17,8 +17,8 @@ namespace VALRELIO.Services.TrustManagement.Services
 
 
         /// <summary>
-        /// Guards both the one-time load and the setter, so a load cannot interleave with an
-        /// assignment.
+        /// Guards the one-time load, the refill of the relation list and the setter, so none of
+        /// them interleaves with another.
         /// </summary>
         private static readonly object _loadLock = new object();
 
@@ -47,14 +47,17 @@ namespace VALRELIO.Services.TrustManagement.Services
                 }
 
                 /*添加当前本地平台对应的中心平台列表*/
-                if (_platform != null)
+                lock (_loadLock)
                 {
-                    // Cleared and refilled on every get, so each read of Current costs a service
-                    // query and the list matches the store at that moment.
-                    _platform.PlatRelationList.Clear();
-                    foreach (Platform item in GetRelationPlatByPlatformCode(_platform.PlatformCode))
+                    if (_platform != null)
                     {
-                        _platform.PlatRelationList.Add(item);
+                        // Cleared and refilled on every get, so each read of Current costs a service
+                        // query and the list matches the store at that moment.
+                        _platform.PlatRelationList.Clear();
+                        foreach (Platform item in GetRelationPlatByPlatformCode(_platform.PlatformCode))
+                        {
+                            _platform.PlatRelationList.Add(item);
+                        }
                     }
                 }
 
@@ -83,8 +86,11 @@ namespace VALRELIO.Services.TrustManagement.Services
             IPlatformService AccountService = ServiceFactory.GetService<IPlatformService>();
             Platform platform = AccountService.GetEntityByPlatformCode(platformCode);
             // The key ID is the code read as a number: code "1001" gives 1001. A non-numeric code
-            // throws FormatException.
-            platform.PlatformkeyID = Convert.ToInt64(platform.PlatformCode);
+            // throws FormatException; an unknown code gives null.
+            if (platform != null)
+            {
+                platform.PlatformkeyID = Convert.ToInt64(platform.PlatformCode);
+            }
             return platform;
         }
 

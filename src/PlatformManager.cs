@@ -82,6 +82,7 @@ namespace VALRELIO.Services.TrustManagement.Services
                         if (info.IsTrustCenter == false)
                         {
                             result = platFormProxy.UpdateLocalToTrustCenter(platFormDTO);
+                            platFormProxy.Close();
                         }
                     }
                     else //不存在，就插入
@@ -106,6 +107,7 @@ namespace VALRELIO.Services.TrustManagement.Services
                             // For a new non-center platform the return value reflects only the
                             // trust center's registration result.
                             result = platFormProxy.RegistToTrustCenter(platFormDTO);
+                            platFormProxy.Close();
                         }
                     }
 
@@ -113,7 +115,13 @@ namespace VALRELIO.Services.TrustManagement.Services
                 }
                 catch (Exception)
                 {
-                    // The scope is not completed, so the local write rolls back.
+                    // The scope is not completed, so the local write rolls back, and the cached
+                    // platform is dropped: the next read of Current loads it from the store again.
+                    PlatformFactory.Current = null;
+                    if (platFormProxy != null)
+                    {
+                        platFormProxy.Abort();
+                    }
                     result = false;
                 }
             }
@@ -217,11 +225,13 @@ namespace VALRELIO.Services.TrustManagement.Services
                             _platFormService.InsertEntity(plateform);
                         }
                     }
+                    platformProxy.Close();
 
                     scope.Complete();
                 }
                 catch (Exception ex)
                 {
+                    platformProxy.Abort();
                     // Callers receive a plain Exception carrying only the original message.
                     throw new Exception(ex.Message);
                 }
@@ -271,10 +281,13 @@ namespace VALRELIO.Services.TrustManagement.Services
                             PlatformContractClient platformProxy = new PlatformContractClient(binding, platformEndPoint);
 
                             result = platformProxy.RelievePlatform(localPlateform.PlatformCode);
+                            platformProxy.Close();
                         }
                     }
 
                     scope.Complete();
+                    // The local record is gone: the next read of Current loads from the store again.
+                    PlatformFactory.Current = null;
                 }
                 catch
                 {

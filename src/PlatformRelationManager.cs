@@ -72,6 +72,7 @@ namespace VALRELIO.Services.TrustManagement.Services
                             PlatformContractClient platformProxy = new PlatformContractClient(binding, platformEndPoint);
 
                             result = platformProxy.AcceptTrustRequest(localPlatFormCode, targetPlatformCode);
+                            platformProxy.Close();
                         }
                         else
                         {
@@ -80,6 +81,7 @@ namespace VALRELIO.Services.TrustManagement.Services
                             PlatformContractClient platformProxy = new PlatformContractClient(binding, platformEndPoint);
 
                             result = platformProxy.TrustCenterRegistRelation(localPlatFormCode, targetPlatformCode);
+                            platformProxy.Close();
                         }
 
                         // Reached only when neither the insert nor the remote call threw. A false
@@ -136,6 +138,7 @@ namespace VALRELIO.Services.TrustManagement.Services
                         // Target code first, local code second: the reverse of the argument order
                         // in SendTrustCenter's remote calls.
                         result = platformProxy.ChangeLocalRelationState(targetPlatformCode, localPlatFormCode);
+                        platformProxy.Close();
                     }
                     else
                     {
@@ -144,6 +147,7 @@ namespace VALRELIO.Services.TrustManagement.Services
                         PlatformContractClient platformProxy = new PlatformContractClient(binding, platformEndPoint);
 
                         result = platformProxy.ChangeTrustCenterRelationState(targetPlatformCode, localPlatFormCode);
+                        platformProxy.Close();
                     }
 
                     scope.Complete();
@@ -238,6 +242,7 @@ namespace VALRELIO.Services.TrustManagement.Services
 
                     //通知上级把对应的关系信息删除
                     result = platformProxy.RelieveTrust(requestCode, localPlatFormCode);
+                    platformProxy.Close();
 
                     // The deletion commits only if the remote call did not throw, whatever value
                     // it returned.

@@ -52,9 +52,14 @@ namespace VALRELIO.Services.TrustManagement.Services
                             Binding binding = new BasicHttpBinding();
                             EndpointAddress endPoint = new EndpointAddress(_platFormService.GetEntityByPlatformCode(item).PlatformInternet + _platFormServiceUrl);
                             PlatformContractClient proxy = new PlatformContractClient(binding, endPoint);
-                            // result is overwritten per item, so the return value reflects only
-                            // the last platform processed.
                             result = proxy.JoinTrustCenter(item);
+                            proxy.Close();
+                            // A platform that refuses the join fails the batch: nothing is
+                            // committed and false is returned.
+                            if (!result)
+                            {
+                                return false;
+                            }
                         }
                     }
 

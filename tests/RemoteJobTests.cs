@@ -58,6 +58,7 @@ namespace TrustManagement.Tests
             member.TrustCenterWebSite = StubHost.Unreachable;
             Assert.False(new PlatformManager().PlatformSubmit(member));
             Assert.Empty(new TrustCenterManager().GetAllPlatform());
+            Assert.Null(PlatformFactory.Current);
         }
 
         [Fact]
@@ -97,6 +98,10 @@ namespace TrustManagement.Tests
             Assert.Equal("P2001", joined.PlatformName);
             Assert.Equal(_target.Url, joined.PlatformInternet);
             Assert.Equal(new[] { "2001" }, _target.Platform.Joined);
+
+            // The target refuses 2001, already joined: the batch rolls back and reports false.
+            Assert.False(manager.JoinTrustCenter(new[] { "2001", "2003" }));
+            Assert.False(TestStore.Platforms.GetEntityByPlatformCode("2003").IsAgree);
 
             Assert.ThrowsAny<Exception>(() => manager.JoinTrustCenter(new[] { "2003", "2002" }));
             Assert.False(TestStore.Platforms.GetEntityByPlatformCode("2003").IsAgree);

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using VALRELIO.Services.TrustManagement;
 using VALRELIO.Services.TrustManagement.Entities;
 using VALRELIO.Services.TrustManagement.Services;
@@ -60,6 +62,18 @@ namespace TrustManagement.Tests
             Assert.Equal(local.PlatformID, current.PlatformID);
             Assert.Equal(new[] { "1002", "1003" }, current.PlatRelationList.Select(p => p.PlatformCode).OrderBy(c => c));
             Assert.Equal(1003, current.PlatRelationList.Single(p => p.PlatformCode == "1003").PlatformkeyID);
+
+            // Concurrent reads refill the one shared list; it must end with each related platform once.
+            // Reads at one moment refill the one cached list: it must end with each related platform once.
+            using (Barrier start = new Barrier(8))
+            {
+                Task.WaitAll(Enumerable.Range(0, 8).Select(i => Task.Factory.StartNew(() =>
+                {
+                    start.SignalAndWait();
+                    return PlatformFactory.Current;
+                }, TaskCreationOptions.LongRunning)).ToArray());
+            }
+            Assert.Equal(2, current.PlatRelationList.Count);
 
             Assert.True(manager.IsExistsLocalPlatform(local.PlatformID));
             Assert.False(manager.IsExistsLocalPlatform(local.PlatformID + 100));

@@ -56,8 +56,7 @@ namespace Stubs
 
         public bool JoinTrustCenter(string _platformCode)
         {
-            lock (_lock) Joined.Add(_platformCode);
-            return true;
+            lock (_lock) return Joined.Add(_platformCode);
         }
 
         public Platform[] GetAllPlatform(string currentPlatformCode)
