@@ -63,7 +63,6 @@ namespace TrustManagement.Tests
             Assert.Equal(new[] { "1002", "1003" }, current.PlatRelationList.Select(p => p.PlatformCode).OrderBy(c => c));
             Assert.Equal(1003, current.PlatRelationList.Single(p => p.PlatformCode == "1003").PlatformkeyID);
 
-            // Concurrent reads refill the one shared list; it must end with each related platform once.
             // Reads at one moment refill the one cached list: it must end with each related platform once.
             using (Barrier start = new Barrier(8))
             {
