@@ -10,7 +10,12 @@ if ! ls /usr/lib/postgresql/*/bin/postgres >/dev/null 2>&1; then
 fi
 version=$(ls /usr/lib/postgresql | sort -n | tail -1)
 pg_lsclusters -h | grep -q "^$version main" || pg_createcluster "$version" main
-pg_ctlcluster "$version" main status >/dev/null || pg_ctlcluster "$version" main start
+if ! pg_isready -q; then
+    # A server that was killed can stay behind as a zombie process whose lock files still name it.
+    datadir=$(pg_lsclusters -h | awk -v v="$version" '$1 == v && $2 == "main" { print $6 }')
+    rm -f "$datadir/postmaster.pid" /var/run/postgresql/.s.PGSQL.*.lock
+    pg_ctlcluster "$version" main start
+fi
 sql() { runuser -u postgres -- psql -tAc "$1"; }
 sql "SELECT 1 FROM pg_roles WHERE rolname = 'trust'" | grep -q 1 || sql "CREATE ROLE trust LOGIN PASSWORD 'trust'"
 sql "SELECT 1 FROM pg_database WHERE datname = 'trust'" | grep -q 1 || sql "CREATE DATABASE trust OWNER trust"
