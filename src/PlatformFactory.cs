@@ -83,8 +83,8 @@ namespace VALRELIO.Services.TrustManagement.Services
         /// <returns></returns>
         public static Platform GetPlatformByCode(string platformCode)
         {
-            IPlatformService AccountService = ServiceFactory.GetService<IPlatformService>();
-            Platform platform = AccountService.GetEntityByPlatformCode(platformCode);
+            IPlatformService platService = ServiceFactory.GetService<IPlatformService>();
+            Platform platform = platService.GetEntityByPlatformCode(platformCode);
             // The key ID is the code read as a number: code "1001" gives 1001. A non-numeric code
             // throws FormatException; an unknown code gives null.
             if (platform != null)
@@ -127,17 +127,17 @@ namespace VALRELIO.Services.TrustManagement.Services
         /// <returns></returns>
         public static long GetTrustCenterPlatformID()
         {
-            IPlatformService src = ServiceFactory.GetService<IPlatformService>();
+            IPlatformService platService = ServiceFactory.GetService<IPlatformService>();
             Criteria ca = new Criteria();
             Filter f = Filter.Equal("IsTrustCenter", true);
             ca.SetFilter(f);
 
-            IList<Platform> rts = src.GetEntityList(ca);
+            IList<Platform> list = platService.GetEntityList(ca);
             // Returns 0 unless exactly one platform is flagged as trust center, so both none and
             // several give 0.
-            if (rts != null && rts.Count == 1)
+            if (list != null && list.Count == 1)
             {
-                return rts[0].PlatformkeyID;
+                return list[0].PlatformkeyID;
             }
 
             return 0;
