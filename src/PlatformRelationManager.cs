@@ -50,16 +50,16 @@ namespace VALRELIO.Services.TrustManagement.Services
                 {
                     try
                     {
-                        PlatformRelation plateform = new PlatformRelation();
-                        plateform.ReplayPlat = targetPlatformCode;
-                        plateform.RequesterPlat = localPlatFormCode;
+                        PlatformRelation relation = new PlatformRelation();
+                        relation.ReplayPlat = targetPlatformCode;
+                        relation.RequesterPlat = localPlatFormCode;
                         // 0 marks a pending request; AcceptTrustCenter sets it to 1.
-                        plateform.RelationState = 0;
-                        plateform.CreateTime = DateTime.Now;
+                        relation.RelationState = 0;
+                        relation.CreateTime = DateTime.Now;
 
                         // The remote call below overwrites result, so the return value reports the
                         // remote outcome rather than the insert.
-                        result = _platFormRelationService.InsertEntity(plateform) > 0;
+                        result = _platFormRelationService.InsertEntity(relation) > 0;
 
                         //如果本地是中心平台，将信息发给目标（消费者）平台，否则把信息发送给中心平台
                         if (PlatformFactory.Current.IsTrustCenter)
@@ -118,15 +118,15 @@ namespace VALRELIO.Services.TrustManagement.Services
             {
                 try
                 {
-                    PlatformRelation plateform = new PlatformRelation();
+                    PlatformRelation relation = new PlatformRelation();
                     // The local platform is the requester and the target the replier. The lookup
                     // yields null for zero or several matches; the dereference then throws, and
                     // the catch returns false.
-                    plateform.ID = GetEntityByRequestAndReplyCode(localPlatFormCode, targetPlatformCode).ID;
+                    relation.ID = GetEntityByRequestAndReplyCode(localPlatFormCode, targetPlatformCode).ID;
                     // 1 marks the relation as accepted.
-                    plateform.RelationState = 1;
+                    relation.RelationState = 1;
 
-                    result = _platFormRelationService.SaveChanges(plateform) > 0;
+                    result = _platFormRelationService.SaveChanges(relation) > 0;
 
                     //如果本地是中心平台，将信息发给目标（消费者）平台，否则把信息发送给中心平台
                     if (PlatformFactory.Current.IsTrustCenter)
@@ -167,14 +167,14 @@ namespace VALRELIO.Services.TrustManagement.Services
         /// <summary>
         /// 是否已有关系
         /// </summary>
-        /// <param name="currentPlatID"></param>
-        /// <param name="targetPlatformID"></param>
+        /// <param name="currentPlatformCode"></param>
+        /// <param name="targetPlatformCode"></param>
         /// <returns></returns>
-        public bool IsHasRelationWithTargetPlatID(string currentPlatID, string targetPlatformID)
+        public bool IsHasRelationWithTargetPlatID(string currentPlatformCode, string targetPlatformCode)
         {
-            RequestReplyCodeCriteria plateformCriteria = new RequestReplyCodeCriteria(currentPlatID, targetPlatformID);
+            RequestReplyCodeCriteria relationCriteria = new RequestReplyCodeCriteria(currentPlatformCode, targetPlatformCode);
             // True when at least one relation row matches this pair.
-            IList<PlatformRelation> list = _platFormRelationService.GetEntityList(plateformCriteria.GetCriteria());
+            IList<PlatformRelation> list = _platFormRelationService.GetEntityList(relationCriteria.GetCriteria());
 
             if (list.Count > 0)
             {
@@ -195,8 +195,8 @@ namespace VALRELIO.Services.TrustManagement.Services
         /// <returns></returns>
         public PlatformRelation GetEntityByRequestAndReplyCode(string requestCode, string replayCode)
         {
-            RequestReplyCodeCriteria plateformCriteria = new RequestReplyCodeCriteria(requestCode, replayCode);
-            IList<PlatformRelation> list = _platFormRelationService.GetEntityList(plateformCriteria.GetCriteria());
+            RequestReplyCodeCriteria relationCriteria = new RequestReplyCodeCriteria(requestCode, replayCode);
+            IList<PlatformRelation> list = _platFormRelationService.GetEntityList(relationCriteria.GetCriteria());
 
             // Null for zero matches and for duplicates alike, so callers cannot tell the two
             // apart.
@@ -224,7 +224,7 @@ namespace VALRELIO.Services.TrustManagement.Services
             // Here the remote platform is the requester and the local one the replier, the reverse
             // of AcceptTrustCenter. A null result makes the delete below throw, so the method
             // returns false.
-            PlatformRelation relationPlateform = this.GetEntityByRequestAndReplyCode(requestCode, localPlatFormCode);
+            PlatformRelation relation = this.GetEntityByRequestAndReplyCode(requestCode, localPlatFormCode);
             IPlatformRelationService relationService = ServiceFactory.GetService<IPlatformRelationService>();
 
             using (TransactionScope scope = new TransactionScope())
@@ -232,7 +232,7 @@ namespace VALRELIO.Services.TrustManagement.Services
                 try
                 {
                     //删除主键
-                    result = relationService.DeleteEntity(relationPlateform.ID) > 0;
+                    result = relationService.DeleteEntity(relation.ID) > 0;
 
                     // The requester is reached at its own PlatformInternet, never through the
                     // trust center.
