@@ -137,9 +137,9 @@ namespace VALRELIO.Services.TrustManagement.Services
         /// <returns></returns>
         public Platform LoadLocalPlatform()
         {
-            LocalPlatformCriteria localPlateform = new LocalPlatformCriteria();
+            LocalPlatformCriteria localCriteria = new LocalPlatformCriteria();
             // Returns the first row matched by LocalPlatformCriteria, or null if none match.
-            IList<Platform> list = _platFormService.GetEntityList(localPlateform.GetCriteria());
+            IList<Platform> list = _platFormService.GetEntityList(localCriteria.GetCriteria());
 
             if (list.Count > 0)
             {
@@ -265,9 +265,9 @@ namespace VALRELIO.Services.TrustManagement.Services
                         TrustCenterManager cManager = new TrustCenterManager();
                         // GetAllPlatform uses an empty Criteria, so every remaining platform row
                         // is deleted as well. result ends up holding the last deletion's outcome.
-                        IList<Platform> lPlateform = cManager.GetAllPlatform();
+                        IList<Platform> allPlatforms = cManager.GetAllPlatform();
 
-                        foreach (var item in lPlateform)
+                        foreach (var item in allPlatforms)
                         {
                             result = _platFormService.DeleteEntity(item.PlatformID) > 0;
                         }

@@ -30,7 +30,7 @@ namespace VALRELIO.Services.TrustManagement.Services
             return _platFormService.GetEntityList(new Criteria());
         }
 
-        public bool JoinTrustCenter(string[] platFormIds)
+        public bool JoinTrustCenter(string[] platformCodes)
         {
             bool result = false;
 
@@ -40,7 +40,7 @@ namespace VALRELIO.Services.TrustManagement.Services
                 {
                     // Each code is marked agreed and, unless it is the local platform, notified
                     // over the web service. One failure rolls back every row in the batch.
-                    foreach (string item in platFormIds)
+                    foreach (string item in platformCodes)
                     {
                         long platformID = _platFormService.ExistByPlatformCode(item);
                         Platform platform = new Platform { PlatformID = platformID, IsAgree = true, PlatformCode = item };
